@@ -1,0 +1,7 @@
+namespace ZalraRia.Inscribe.Conversion;
+
+/// <summary>An older config an import reads.</summary>
+public enum ImportSource
+{
+  EliteCrafting,
+}
