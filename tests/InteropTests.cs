@@ -49,7 +49,7 @@ public class InteropTests
   [InlineData("{\"runes\": []}", "no \"prefab\" name")]
   [InlineData("{\"prefab\": \"\"}", "no \"prefab\" name")]
   [InlineData("{\"prefab\": 3}", "no \"prefab\" name")]
-  public void Loot_ThatCannotBeRead_IsRefusedWithAnError(string json, string error)
+  public void Loot_ThatCannotBeRead_IsRefusedWithAnError(string? json, string error)
   {
     var registry = new ItemRegistry();
 

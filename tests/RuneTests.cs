@@ -59,7 +59,7 @@ public class RuneTests
   [InlineData("ascension", "magic", 0, false, "not_enough_stones", "1,ascension")]
   [InlineData("ascension", "magic", 1, true, "no_eligible_affix", "")]
   [InlineData("recasting", "magic", 1, true, "no_eligible_affix", "")]
-  public void Uses_AreRefusedWithTheirWords(string rune, string rarity, int stack, bool empty, string refusal, string words)
+  public void Uses_AreRefusedWithTheirWords(string? rune, string rarity, int stack, bool empty, string refusal, string words)
   {
     var job = Job(rune == null ? null : Rune(rune), rarity);
     job.RuneStack = stack;
