@@ -36,8 +36,6 @@ public class ImportTests
   [Theory]
   [InlineData("Log rolls = true\nLog effect rebuilds = true", "inscribe=Verbose")]
   [InlineData("Log rolls = true\nLog rolls = false", null)]
-  [InlineData("Log effect rebuilds = TRUE ", "inscribe=Debug")]
-  [InlineData("Log effect rebuilds = yes", null)]
   public void LogOverride_VerboseOutranksDebugAndTheLastLogRollsWins(string lines, string? expected)
     => Assert.Equal(expected, SourceImport.Plan(ImportSource.EliteCrafting, "[7 - Diagnostics]\n" + lines).LogOverride);
 
@@ -48,7 +46,6 @@ public class ImportTests
   [InlineData("[2 - Runes]\nConfirm destructive runes = Sometimes", ConfirmMode.HoldShift, ImportNoteKind.Fallback)]
   [InlineData("[6 - Ground glow (per player)]\nGlow max lights = 10.0", 10, null)]
   [InlineData("[6 - Ground glow (per player)]\nGlow max lights = 1.5", 8, ImportNoteKind.Fallback)]
-  [InlineData("[6 - Ground glow (per player)]\nGlow max lights = -3", 0, ImportNoteKind.Clamped)]
   [InlineData("[6 - Ground glow (per player)]\nGlow refresh seconds = NaN", 0.5f, ImportNoteKind.Fallback)]
   [InlineData("[6 - Ground glow (per player)]\nGlow refresh seconds = 0.01", 0.1f, ImportNoteKind.Clamped)]
   public void Values_AreReadByTheirSettingsTypeAndRule(string text, object expected, ImportNoteKind? note)

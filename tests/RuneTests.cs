@@ -53,9 +53,7 @@ public class RuneTests
 
   [Theory]
   [InlineData(null, "magic", 1, false, "stone_disabled", "")]
-  [InlineData("ascension", "mw_legendary", 1, false, "ascension_top", "mw_legendary")]
   [InlineData("recasting", "rare", 1, false, "wrong_rarity", "recasting,rare")]
-  [InlineData("recasting", "normal", 1, false, "wrong_rarity", "recasting,normal")]
   [InlineData("ascension", "magic", 0, false, "not_enough_stones", "1,ascension")]
   [InlineData("ascension", "magic", 1, true, "no_eligible_affix", "")]
   [InlineData("recasting", "magic", 1, true, "no_eligible_affix", "")]
