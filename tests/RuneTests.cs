@@ -169,6 +169,7 @@ public class RuneTests
     Assert.True(SocketStones.IsSocketStone(SocketStones.ChiselId) && SocketStones.IsGem("gem_odin") && !SocketStones.IsGem(SocketStones.ChiselId));
     SocketStones.DropWeights("rare")[0] = 0;
     Assert.Equal(new float[] { 60, 25, 11, 4 }, SocketStones.DropWeights("rare"));
+    Assert.Equal(new float[] { 35, 35, 22, 8 }, SocketStones.DropWeights(RarityTiers.Epic));
     Assert.Equal((27.5, 0.0), (SocketStones.CutChance("rare", 2), SocketStones.CutChance("rare", 4)));
     Assert.Equal((1, 3), (SocketStones.Cut("magic", new FixedDice(0f)), SocketStones.Cut("magic", new FixedDice(0.99f))));
     Assert.Equal((3, 1), (SocketStones.BossGemRolls(2), SocketStones.BossGemRolls(-1)));

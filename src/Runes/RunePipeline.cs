@@ -202,7 +202,7 @@ namespace ZalraRia.Inscribe.Runes
                 case RuneVerb.Corrupt:
                     return Corrupt(state, rune, rarity, cost, source, dice);
             }
-            // Only an Add verb or another verb without a branch reaches this, and it is refused as
+            // Only a verb without a branch here, such as Hone, reaches this, and it is refused as
             // disabled.
             return RuneResult.Refuse("stone_disabled", rune.Id);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZalraRia.Inscribe.Rarity;
 
 namespace ZalraRia.Inscribe.Runes
 {
@@ -65,14 +66,6 @@ namespace ZalraRia.Inscribe.Runes
                 ["gem_sleipnir"] = (null, null, "fleetfoot"),
             };
 
-        // Socket-count weights for magic or rare gear, from zero sockets up.
-        private static readonly float[] MagicDrop = { 80, 15, 4, 1 };
-        /// <summary>
-        /// Index is the socket count 0..3. Magic weights sum to 100 and rare weights also sum to
-        /// 100.
-        /// </summary>
-        private static readonly float[] RareDrop = { 60, 25, 11, 4 };
-
         /// <summary>Is the id one of the eleven gems?</summary>
         public static bool IsGem(string id) => id != null && Stats.ContainsKey(id);
 
@@ -106,9 +99,9 @@ namespace ZalraRia.Inscribe.Runes
             };
         }
 
-        /// <summary>The weights rarity draws its socket count with.</summary>
+        /// <summary>The weights rarity draws its socket count with, index the count 0..3.</summary>
         public static float[] DropWeights(string rarityId) =>
-            (rarityId == "rare" ? RareDrop : MagicDrop).ToArray();
+            RarityTiers.SocketWeights(rarityId).ToArray();
 
         /// <summary>The percent chance a cutting stone cuts out this many gems, for the card.</summary>
         public static double CutChance(string rarityId, int sockets)
