@@ -148,9 +148,9 @@ public sealed class InscribeSetting<T> : InscribeSetting
 
     public override Type ValueType => typeof(T);
     public override object DefaultValue => Default!;
-    public override object? SafeValue => hasSafe ? (object?)Safe : null;
-    public override object? Minimum => range.HasValue ? (object?)range.Value.Min : null;
-    public override object? Maximum => range.HasValue ? (object?)range.Value.Max : null;
+    public override object? SafeValue => hasSafe ? Safe : null;
+    public override object? Minimum => range.HasValue ? range.Value.Min : null;
+    public override object? Maximum => range.HasValue ? range.Value.Max : null;
 
     /// <summary>
     /// A value of another type, or a null, becomes the default rather than throwing. A boxed int

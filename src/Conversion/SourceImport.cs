@@ -278,7 +278,7 @@ public static class SourceImport
                 return !float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var number)
                        || float.IsNaN(number) || float.IsInfinity(number)
                     ? Fallback("unreadable \"" + text + "\"")
-                    : (object)Read(number);
+                    : Read(number);
 
             case InscribeSetting<int>:
                 // "10.0" is 10; "1.5" is unreadable.
@@ -290,7 +290,7 @@ public static class SourceImport
                     || fraction != Math.Floor(fraction)
                     || Math.Abs(fraction) >= 2147483648f
                     ? Fallback("unreadable \"" + text + "\"")
-                    : (object)Read((int)fraction);
+                    : Read((int)fraction);
 
             case InscribeSetting<string>:
                 return Read(text);
