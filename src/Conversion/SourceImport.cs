@@ -97,7 +97,7 @@ public static class SourceImport
     /// <summary>
     /// The Inscribe setting a source section.key imports into.
     /// </summary>
-    private static readonly Dictionary<string, InscribeSetting> Ec = new(StringComparer.Ordinal)
+    private static readonly Dictionary<string, InscribeSetting> EcMap = new(StringComparer.Ordinal)
     {
         // 1 — General
         [EcGeneral + ".Inscription effects"] = InscribeSettings.General.InscriptionEffects,
@@ -177,7 +177,6 @@ public static class SourceImport
 
         var values = new List<ImportValue>();
         var notes = new List<ImportNote>();
-        var map = Ec;
 
         bool? verbose = null, performance = null;
 
@@ -206,7 +205,7 @@ public static class SourceImport
                 continue;
             }
 
-            if (!map.TryGetValue(id, out var target))
+            if (!EcMap.TryGetValue(id, out var target))
             {
                 notes.Add(new ImportNote(ImportNoteKind.Unknown, id, "not an Inscribe setting"));
                 continue;
