@@ -109,7 +109,7 @@ namespace ZalraRia.Inscribe.Runes
             // The cut weights leave out the zero case: for rare {25,11,4} over 40, two sockets
             // give 27.5 percent.
             float[] weights = CutWeights(rarityId);
-            return sockets is >= 1 and <= 3
+            return sockets is >= 1 and <= MaxSockets
                 ? 100.0 * weights[sockets - 1] / weights.Sum()
                 : 0;
         }
