@@ -196,8 +196,7 @@ namespace ZalraRia.Inscribe.Runes
                 {
                     // Stripping drops rarity, inscriptions and seal together; the newer-format
                     // flag is kept, though Evaluate has already refused newer-format items.
-                    ItemState stripped = new(null, null, null, state.IsNewerFormat);
-                    return RuneResult.Success(stripped, cost, "stripped");
+                    return RuneResult.Success(new ItemState(null, null, null, state.IsNewerFormat), cost, "stripped");
                 }
                 case RuneVerb.Corrupt:
                     return Corrupt(state, rune, rarity, cost, source, dice);
@@ -232,8 +231,7 @@ namespace ZalraRia.Inscribe.Runes
                 var added = source.Add(state, rarity, 1, rune.Overflow);
                 if (added != null)
                 {
-                    ItemState changed = state.Adding(added).Sealed("serpent");
-                    return RuneResult.Success(changed, cost, "corrupt_add", added[0].Id);
+                    return RuneResult.Success(state.Adding(added).Sealed("serpent"), cost, "corrupt_add", added[0].Id);
                 }
             }
             // A failed add does not fall through to a chaotic reroll; it drops to the plain seal
@@ -243,13 +241,11 @@ namespace ZalraRia.Inscribe.Runes
                 var chaotic = source.Chaotic(state, rarity);
                 if (chaotic != null && chaotic.Count > 0)
                 {
-                    ItemState changed = state.WithInscriptions(chaotic).Sealed("serpent");
-                    return RuneResult.Success(changed, cost, "corrupt_chaos");
+                    return RuneResult.Success(state.WithInscriptions(chaotic).Sealed("serpent"), cost, "corrupt_chaos");
                 }
             }
             // Every serpent use ends sealed, whatever the branch, so its stones are always spent.
-            ItemState sealedOnly = state.Sealed("serpent");
-            return RuneResult.Success(sealedOnly, cost, "corrupt_seal");
+            return RuneResult.Success(state.Sealed("serpent"), cost, "corrupt_seal");
         }
     }
 }
